@@ -43,14 +43,13 @@ public class ToggleTracking : MonoBehaviour
             // Calculate camera local rotation
             Quaternion camLocRot = cam.transform.localRotation * Quaternion.Inverse(lockedRot);
             // Calculate offset
-            Vector3 camParpos = cam.transform.position;
+            Vector3 camParpos = camParent.transform.position + parentRot * cam.transform.localPosition;
             // Undoes the rotation the tracked camera has gained since locking, keeping its world
             // rotation fixed.
             camParent.transform.rotation = parentRot * Quaternion.Inverse(camLocRot);
             // Rotating the parent also swings the camera around the pivot; this measures that
-            // shift so it can be subtracted.
+            // shift since the lock, in world axes, so it can be subtracted.
             offset = cam.gameObject.transform.position - camParpos;
-            offset = Quaternion.Inverse(camParent.transform.rotation) * offset;
             print(cam.gameObject.transform.forward);
 
             // Track position
@@ -59,7 +58,7 @@ public class ToggleTracking : MonoBehaviour
         if (isPosLocked == true)
         {
             Vector3 camLocPos = cam.gameObject.transform.localPosition - lockedPos;
-            camLocPos = Quaternion.Inverse(camParent.transform.rotation) * camLocPos;
+            camLocPos = (isRotLocked ? parentRot : camParent.transform.rotation) * camLocPos;
             camParent.transform.position = parentPos - camLocPos;
             // With both locks, the rotation compensation is reapplied, since this branch overwrote
             // the position set above.

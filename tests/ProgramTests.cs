@@ -32,4 +32,38 @@ public class ProgramTests
         PlayerLoop.RunFrame(2);
         AssertShown(true, true);
     }
+
+    static void AssertNear(Vector3 expected, Vector3 actual, bool near) => Assert.True(Vector3.Distance(expected, actual) < 1e-4f == near);
+
+    [Theory]
+    [InlineData(true, false)]
+    [InlineData(false, true)]
+    [InlineData(true, true)]
+    public void LocksHoldTheCamerasWorldPoseWithTheRigYawed(bool r, bool p)
+    {
+        BuildScene();
+        rig.transform.rotation = Quaternion.AngleAxis(90, new Vector3(0, 1, 0));
+        if (r) PlayerLoop.RunFrame(0, KeyCode.R);
+        if (p) PlayerLoop.RunFrame(0, KeyCode.P);
+        Transform view = camera.transform;
+        Vector3 position = view.position, forward = view.forward;
+        // The head turns, and moves where P holds its position; without R the camera turns with it.
+        Head(p ? 0.2f : 0, p ? 1.5f : 1.6f, p ? 0.1f : 0, 30, 20);
+        PlayerLoop.RunFrame(0);
+        AssertNear(position, view.position, true);
+        AssertNear(forward, view.forward, r);
+    }
+
+    [Fact]
+    public void ASecondPressReleasesTheLock()
+    {
+        LocksHoldTheCamerasWorldPoseWithTheRigYawed(true, true);
+        PlayerLoop.RunFrame(0, KeyCode.R);
+        PlayerLoop.RunFrame(0, KeyCode.P);
+        Transform view = camera.transform;
+        Vector3 position = view.position, forward = view.forward;
+        Head(0, 1.6f, 0, 0, 0);
+        AssertNear(position, view.position, false);
+        AssertNear(forward, view.forward, false);
+    }
 }
