@@ -74,7 +74,7 @@ public class ToggleTracking : MonoBehaviour
                 parentRot = camParent.transform.rotation;
                 // Captured here too because the rotation branch repositions the parent from
                 // parentPos.
-                parentPos = camParent.transform.position;
+                if (!isPosLocked) parentPos = camParent.transform.position;
             }
             else
             {
@@ -88,7 +88,7 @@ public class ToggleTracking : MonoBehaviour
             if (isPosLocked)
             {
                 lockedPos = cam.gameObject.transform.localPosition;
-                parentPos = camParent.transform.position;
+                if (!isRotLocked) parentPos = camParent.transform.position;
             }
             else
             {

@@ -53,8 +53,6 @@ public struct Quaternion
 
     public Quaternion(float x, float y, float z, float w) => (this.x, this.y, this.z, this.w) = (x, y, z, w);
 
-    public static Quaternion identity => new(0, 0, 0, 1);
-
     // a * b applies b first.
     public static Quaternion operator *(Quaternion a, Quaternion b) => new(
         a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
@@ -82,7 +80,7 @@ public class Transform
 {
     public Transform parent;
     public Vector3 localPosition;
-    public Quaternion localRotation = Quaternion.identity;
+    public Quaternion localRotation = new(0, 0, 0, 1);
     public Vector3 localScale = new(1, 1, 1);
 
     public Vector3 position

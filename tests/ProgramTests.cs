@@ -36,28 +36,33 @@ public class ProgramTests
     static void AssertNear(Vector3 expected, Vector3 actual, bool near) => Assert.True(Vector3.Distance(expected, actual) < 1e-4f == near);
 
     [Theory]
-    [InlineData(true, false)]
-    [InlineData(false, true)]
-    [InlineData(true, true)]
-    public void LocksHoldTheCamerasWorldPoseWithTheRigYawed(bool r, bool p)
+    [InlineData(1, 0)]
+    [InlineData(0, 1)]
+    [InlineData(1, 2)]
+    [InlineData(2, 1)]
+    public void LocksHoldTheCamerasWorldPoseWithTheRigYawed(int r, int p)
     {
         BuildScene();
         rig.transform.rotation = Quaternion.AngleAxis(90, new Vector3(0, 1, 0));
-        if (r) PlayerLoop.RunFrame(0, KeyCode.R);
-        if (p) PlayerLoop.RunFrame(0, KeyCode.P);
+        // Pressed first (1) or second (2); the head moves in between.
+        if (r == 1) PlayerLoop.RunFrame(0, KeyCode.R);
+        if (p == 1) PlayerLoop.RunFrame(0, KeyCode.P);
+        Head(0, 1.5f, 0, 40, 0);
+        if (r == 2) PlayerLoop.RunFrame(0, KeyCode.R);
+        if (p == 2) PlayerLoop.RunFrame(0, KeyCode.P);
         Transform view = camera.transform;
         Vector3 position = view.position, forward = view.forward;
         // The head turns, and moves where P holds its position; without R the camera turns with it.
-        Head(p ? 0.2f : 0, p ? 1.5f : 1.6f, p ? 0.1f : 0, 30, 20);
+        Head(p, 1.5f, 0, 30, 20);
         PlayerLoop.RunFrame(0);
         AssertNear(position, view.position, true);
-        AssertNear(forward, view.forward, r);
+        AssertNear(forward, view.forward, r > 0);
     }
 
     [Fact]
     public void ASecondPressReleasesTheLock()
     {
-        LocksHoldTheCamerasWorldPoseWithTheRigYawed(true, true);
+        LocksHoldTheCamerasWorldPoseWithTheRigYawed(1, 2);
         PlayerLoop.RunFrame(0, KeyCode.R);
         PlayerLoop.RunFrame(0, KeyCode.P);
         Transform view = camera.transform;
