@@ -74,9 +74,7 @@ public class GenerateStimuli : MonoBehaviour
         float size = obj.transform.localScale.x;
         float referenceSize = target.transform.localScale.x;
         float referenceDist = Vector3.Distance(target.transform.position, camera.gameObject.transform.position);
-        float dist = size * referenceDist / referenceSize;
-
-        return dist;
+        return size * referenceDist / referenceSize;
     }
 
     void setDist(GameObject obj, float theta, float dist, bool yTracking=false)

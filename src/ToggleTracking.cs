@@ -28,9 +28,7 @@ public class ToggleTracking : MonoBehaviour
 
     Vector3 calcOffset(Quaternion rot, Vector3 v)
     {
-        Vector3 offset = default(Vector3);
-
-        return offset;
+        return default(Vector3);
     }
 
     // Update is called once per frame
